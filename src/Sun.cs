@@ -122,7 +122,7 @@ namespace VelleRio
         {
             // based on http://www.srrb.noaa.gov/highlights/sunrise/calcdetails.html
 
-            double iTimeZoneOffset = (double)(pDS + pTZ);
+            double iTimeZoneOffset = pDS + pTZ;
 
             // 90.8333 Horizon events
             CalcRiseAndSet(pDate, RiseOrSetEventType.rise, pLatitude, pLongitude, gSunZenithStandard, iTimeZoneOffset, ref mHorizonSunRise);
@@ -332,7 +332,7 @@ namespace VelleRio
 
         private DateTime LocalToUTC(DateTime pLocalDateTime, double pTZ, int pDS)
         {
-            double iOffset = (double)(pTZ + pDS);
+            double iOffset = pTZ + pDS;
             iOffset *= -1; // sign changes to reflect direction
             return pLocalDateTime.AddHours(iOffset);
         }
