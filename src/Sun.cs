@@ -260,20 +260,20 @@ namespace VelleRio
             double iUTCHrDec = iDateTimeUTC.Hour + (iDateTimeUTC.Minute / 60.0);
 
             double iDaysSinceEpoch = 367 * iDateTimeUTC.Year - 7 * (iDateTimeUTC.Year + (iDateTimeUTC.Month + 9) / 12) / 4 + 275 * iDateTimeUTC.Month / 9 + iDateTimeUTC.Day - 730531.5 + (iUTCHrDec / 24);
-            double iSunMeanAnomaly = 280.461 + 0.9856474 * iDaysSinceEpoch;
-            double iSunMeanEclipticLongitudeDeg = 357.528 + 0.9856003 * iDaysSinceEpoch;
-            iSunMeanAnomaly = Normalise0to360(iSunMeanAnomaly);
-            iSunMeanEclipticLongitudeDeg = Normalise0to360(iSunMeanEclipticLongitudeDeg);
+            double iSunMeanLongitudeDeg = 280.461 + 0.9856474 * iDaysSinceEpoch;
+            double iSunMeanAnomalyDeg = 357.528 + 0.9856003 * iDaysSinceEpoch;
+            iSunMeanLongitudeDeg = Normalise0to360(iSunMeanLongitudeDeg);
+            iSunMeanAnomalyDeg = Normalise0to360(iSunMeanAnomalyDeg);
 
-            double iEquationOfCentre = iSunMeanAnomaly + 1.915 * Math.Sin(DegreesToRads(iSunMeanEclipticLongitudeDeg)) + 0.02 * Math.Sin(DegreesToRads(2 * iSunMeanEclipticLongitudeDeg));
-            pEarthSunDistanceAU = 1.00014 - 0.01671 * Math.Cos(DegreesToRads(iSunMeanEclipticLongitudeDeg)) - 0.00014 * Math.Cos(DegreesToRads(2 * iSunMeanEclipticLongitudeDeg));
+            double iSunEclipticLongitudeDeg = iSunMeanLongitudeDeg + 1.915 * Math.Sin(DegreesToRads(iSunMeanAnomalyDeg)) + 0.02 * Math.Sin(DegreesToRads(2 * iSunMeanAnomalyDeg));
+            pEarthSunDistanceAU = 1.00014 - 0.01671 * Math.Cos(DegreesToRads(iSunMeanAnomalyDeg)) - 0.00014 * Math.Cos(DegreesToRads(2 * iSunMeanAnomalyDeg));
 
-            double iEcliptic = 23.439 - 0.0000004 * iDaysSinceEpoch;
+            double iObliquityOfEclipticDeg = 23.439 - 0.0000004 * iDaysSinceEpoch;
 
-            pRA = RADS * Math.Atan2(Math.Cos(DegreesToRads(iEcliptic)) * Math.Sin(DegreesToRads(iEquationOfCentre)), Math.Cos(DegreesToRads(iEquationOfCentre)));
+            pRA = RADS * Math.Atan2(Math.Cos(DegreesToRads(iObliquityOfEclipticDeg)) * Math.Sin(DegreesToRads(iSunEclipticLongitudeDeg)), Math.Cos(DegreesToRads(iSunEclipticLongitudeDeg)));
             pRA = Normalise0to360(pRA);
             pRA = pRA / 15.0;
-            pDec = RADS * Math.Asin(Math.Sin(DegreesToRads(iEcliptic)) * Math.Sin(DegreesToRads(iEquationOfCentre)));
+            pDec = RADS * Math.Asin(Math.Sin(DegreesToRads(iObliquityOfEclipticDeg)) * Math.Sin(DegreesToRads(iSunEclipticLongitudeDeg)));
         }
 
         private double Normalise0to360(double pVal)
