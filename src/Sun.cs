@@ -2,12 +2,12 @@ using System;
 using System.Globalization;
 using Microsoft.VisualBasic;
 
-/// <summary>
-/// The Sun object provides the neccesary calculations to derive the
-/// information about the sun, with respect to the Earth.
-/// </summary>
 namespace VelleRio
 {
+    /// <summary>
+    /// The Sun object provides the neccesary calculations to derive the
+    /// information about the sun, with respect to the Earth.
+    /// </summary>
     public class Sun
     {
         public enum RiseOrSetEventType
@@ -226,11 +226,11 @@ namespace VelleRio
             double H = 0;
             if (pSetOrRise == RiseOrSetEventType.rise)
             {
-                H = 360 - (RADS * Math.Acos(cosH)); // if if rise time is desired
+                H = 360 - (RADS * Math.Acos(cosH)); // if rise time is desired
             }
             else
             {
-                H = RADS * Math.Acos(cosH); // if if set time is desired
+                H = RADS * Math.Acos(cosH); // if set time is desired
             }
 
             H = H / 15.0;
