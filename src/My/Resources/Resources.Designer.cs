@@ -1,6 +1,3 @@
-using Microsoft.VisualBasic;
-
-
 namespace VelleRio.My.Resources
 {
     /// <summary>
